@@ -105,6 +105,15 @@ public static class Host
 		return g;
 	}
 
+	/// <summary>A trigger box across the whole sea, of the given height, centred at the given height.</summary>
+	static void Water(string tag, float y, float height)
+	{
+		BoxCollider water = new GameObject(tag) { tag = tag }.AddComponent<BoxCollider>();
+		water.transform.position = new Vector3(0, y, 0);
+		water.size = new Vector3(100000, height, 100000);
+		water.isTrigger = true;
+	}
+
 	static void LevelSelection()
 	{
 		SelectionUI selection = new GameObject("LevelSelection").AddComponent<SelectionUI>();
@@ -121,6 +130,7 @@ public static class Host
 		player.AddComponent<Rigidbody>().drag = 1f;
 		player.AddComponent<Buoyancy>();
 		player.AddComponent<Animator>();
+		player.AddComponent<BoxCollider>();
 		FishSimulator shark = player.AddComponent<FishSimulator>();
 		shark.MouthJoint = Child("MouthJoint", player, 1, 0, 0);
 		Child("UpperJaw", shark.MouthJoint, 0, 0, 0);
@@ -137,6 +147,8 @@ public static class Host
 		ui.GameFailDialogue = Screen("FailDialogue");
 		shark.Bar.UIHandlerScript = mouth.UiHandlerScript = ui;
 		help = ui.HelpDialogue.AddComponent<Text>();
+		Water("WaterTop", 0f, 1f);
+		Water("WaterUp", 5.5f, 10f);
 
 		// Inactive, as assets are outside the scene: what the scene copies.
 		GameObject assets = new GameObject("Assets");

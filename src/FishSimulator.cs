@@ -256,6 +256,24 @@ public class FishSimulator : MonoBehaviour
 		}
 	}
 	
+	void OnTriggerStay (Collider other)
+	{
+		if (other.CompareTag ("WaterTop")) {
+			TestPlayerStateOnWaterTopCollission ();
+		} else if (other.CompareTag ("WaterUp")) {
+			TestPlayerStateOnWaterUpCollission ();
+		}
+	}
+	
+	void OnTriggerExit (Collider other)
+	{
+		if (other.CompareTag ("WaterTop")) {
+			TestPlayerStateOnWaterTopNotColliding ();
+		} else if (other.CompareTag ("WaterUp")) {
+			TestPlayerStateOnWaterUpNotColliding ();
+		}
+	}
+	
 	public void ToggleBoost ()
 	{
 		keyPressedBoost = !keyPressedBoost;

@@ -143,6 +143,35 @@ public class GameTests
 	}
 
 	[Fact]
+	public void ForwardWithTheNoseDownDivesAndWithTheNoseUpSurfaces()
+	{
+		FishSimulator shark = Play(0, 1);
+		Rigidbody body = shark.GetComponent<Rigidbody>();
+		Run("stick 0 -1", "click FishSimulator.ForwardButtonDown", "wait 1.5", "stick 0 0");
+		Assert.False(body.useGravity || shark.GetComponent<Buoyancy>().Enabled);
+		Assert.True(Vector3.Distance(body.velocity, shark.transform.right * 5f) < 0.2f, "under water the shark swims along its right axis");
+		WaitFor(() => shark.transform.position.y < -2f);
+		Run("stick 0 1");
+		WaitFor(() => body.useGravity);
+		Assert.True(shark.GetComponent<Buoyancy>().Enabled);
+		Assert.InRange(shark.transform.position.y, -1f, 0.5f);
+	}
+
+	[Fact]
+	public void TouchingTheAreaAboveTheWaterSurfacesWhateverTheInput()
+	{
+		FishSimulator shark = Play(0, 1);
+		Rigidbody body = shark.GetComponent<Rigidbody>();
+		Run("stick 0 -1", "click FishSimulator.ForwardButtonDown", "wait 1.5", "click FishSimulator.ForwardButtonUp", "wait 1.5");
+		shark.transform.position = new Vector3(0, 0.8f, 0);
+		Run("wait 0.02");
+		Assert.False(body.useGravity);
+		shark.transform.position = new Vector3(0, 3f, 0);
+		Run("wait 0.02");
+		Assert.True(body.useGravity);
+	}
+
+	[Fact]
 	public void EmptyHealthBarFailsTheLevel()
 	{
 		FishSimulator shark = Play(0, 1);

@@ -158,7 +158,7 @@ namespace UnityEngine
 				objects.Remove(g);
 			} else if (o is Component c) {
 				c.gameObject.components.Remove(c);
-				invokes.RemoveAll(i => i.who == c);
+				invokes.RemoveAll(i => (object)i.who == c);
 			}
 		}
 	}
@@ -290,10 +290,10 @@ namespace UnityEngine
 
 		public void CancelInvoke(string methodName)
 		{
-			EngineHost.invokes.RemoveAll(i => i.who == this && i.method == methodName);
+			EngineHost.invokes.RemoveAll(i => (object)i.who == this && i.method == methodName);
 		}
 
-		public bool IsInvoking(string methodName) => EngineHost.invokes.Exists(i => i.who == this && i.method == methodName);
+		public bool IsInvoking(string methodName) => EngineHost.invokes.Exists(i => (object)i.who == this && i.method == methodName);
 	}
 
 	public class Transform : Component

@@ -41,8 +41,8 @@ namespace UnityEngine
 			Time.deltaTime = seconds * Time.timeScale;
 			clock += Time.deltaTime;
 			Begin();
-			foreach (MonoBehaviour s in Live()) if (s.started) Call(s, "Update");
-			foreach (MonoBehaviour s in Live()) if (s.started) Call(s, "LateUpdate");
+			foreach (MonoBehaviour s in Active<MonoBehaviour>()) if (s.started) Call(s, "Update");
+			foreach (MonoBehaviour s in Active<MonoBehaviour>()) if (s.started) Call(s, "LateUpdate");
 			for (Invocation next; (next = invokes.Find(i => i.due <= clock)) != null; ) {
 				foreach (Invocation i in invokes) if (i.due < next.due) next = i;
 				if (next.every > 0) next.due += next.every; else invokes.Remove(next);
@@ -78,19 +78,20 @@ namespace UnityEngine
 		{
 			for (bool more = true; more; ) {
 				more = false;
-				List<MonoBehaviour> live = Live();
+				List<MonoBehaviour> live = Active<MonoBehaviour>();
 				foreach (MonoBehaviour s in live) if (!s.awake) { s.awake = more = true; Call(s, "Awake"); }
 				foreach (MonoBehaviour s in live) if (!s.started) { s.started = more = true; Call(s, "Start"); }
 			}
 		}
 
-		static List<MonoBehaviour> Live()
+		/// <summary>The components of that type on active objects, in the order the objects were made.</summary>
+		internal static List<T> Active<T>() where T : Component
 		{
-			List<MonoBehaviour> live = new List<MonoBehaviour>();
+			List<T> found = new List<T>();
 			foreach (GameObject o in objects.ToArray())
 				if (o.activeInHierarchy)
-					foreach (Component c in o.components) if (c is MonoBehaviour s) live.Add(s);
-			return live;
+					foreach (Component c in o.components) if (c is T t) found.Add(t);
+			return found;
 		}
 
 		/// <summary>Calls a script's method by name, public or not, with the argument where it takes one.</summary>
@@ -110,22 +111,17 @@ namespace UnityEngine
 		static void Move()
 		{
 			float dt = Time.deltaTime;
-			foreach (GameObject o in objects) {
-				Rigidbody b = o.GetComponent<Rigidbody>();
-				if (b == null || !o.activeInHierarchy) continue;
+			foreach (Rigidbody b in Active<Rigidbody>()) {
 				if (b.useGravity) b.velocity.y -= 9.81f * dt;
 				b.velocity = (b.velocity + b.force * dt) * Math.Max(0f, 1f - b.drag * dt);
 				b.force = new Vector3(0, 0, 0);
-				o.transform.position = o.transform.position + b.velocity * dt;
+				b.transform.position = b.transform.position + b.velocity * dt;
 			}
 		}
 
 		static void Touch()
 		{
-			List<BoxCollider> boxes = new List<BoxCollider>();
-			foreach (GameObject o in objects)
-				if (o.activeInHierarchy)
-					foreach (Component c in o.components) if (c is BoxCollider box) boxes.Add(box);
+			List<BoxCollider> boxes = Active<BoxCollider>();
 			List<(BoxCollider, BoxCollider)> now = new List<(BoxCollider, BoxCollider)>();
 			for (int i = 0; i < boxes.Count; i++)
 				for (int j = i + 1; j < boxes.Count; j++) {
@@ -204,12 +200,7 @@ namespace UnityEngine
 			return g;
 		}
 
-		public static Object FindObjectOfType(Type type)
-		{
-			foreach (GameObject o in EngineHost.objects)
-				if (o.activeInHierarchy) foreach (Component c in o.components) if (type.IsInstanceOfType(c)) return c;
-			return null;
-		}
+		public static Object FindObjectOfType(Type type) => EngineHost.Active<Component>().Find(type.IsInstanceOfType);
 
 		public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
 	}

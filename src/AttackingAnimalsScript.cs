@@ -9,7 +9,7 @@ public class AttackingAnimalsScript : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-        if (transform.childCount >= 2) { Invoke("Cal",0.01f); }
+        if (transform.childCount >= 2 && !IsInvoking("Cal") && !UiHandlerScript.GameCompleteDialogue.activeSelf) { Invoke("Cal",0.01f); }
 	}
 
     void Cal() {

@@ -135,6 +135,7 @@ public class FishAttackAI : MonoBehaviour {
 			// these calls.
 			Checking();
 			
+			Destroy(BeforeDetrackTransform);
 			Destroy(this.gameObject.GetComponent <FishAttackAI>());
 			Destroy (this.gameObject.GetComponent <SmoothFollowCSharp>());
 

@@ -55,6 +55,7 @@ public class FishSimulator : MonoBehaviour
 	public GameObject MouthJoint;
 	public Animator AnimationController;
 	public GameObject AttackedPrey;
+	private GameObject EatenPrey;
 	public GameObject BloodDefault;
 
 	/// Health of the shark fish
@@ -141,9 +142,10 @@ public class FishSimulator : MonoBehaviour
 		P.transform.localPosition = new Vector3 (-0.0122f, 0.0143f, 0.0133f);
 		P.transform.localScale = new Vector3 (P.transform.localScale.x * 0.8f, P.transform.localScale.y * 0.8f,
 		                                      P.transform.localScale.z * 0.8f);
-		// While AttackedPrey is set, EatPrey ignores new prey. DoneAttack clears it two seconds
-		// later.
+		// While AttackedPrey is set, EatPrey ignores new prey. Two seconds later DoneAttack destroys
+		// the eaten prey and clears AttackedPrey, unless a fish that started biting took its place.
 		AttackedPrey = P;
+		EatenPrey = P;
 		
 		GameObject FX = BloodDefault;
 		if (P.GetComponent<Prey> () != null) {
@@ -183,8 +185,10 @@ public class FishSimulator : MonoBehaviour
 	public void DoneAttack ()
 	{
 		AnimationController.SetBool ("Attack", false);
-		Destroy (AttackedPrey);
-		AttackedPrey = null;
+		Destroy (EatenPrey);
+		if (AttackedPrey == EatenPrey) {
+			AttackedPrey = null;
+		}
 	}
 	
 	

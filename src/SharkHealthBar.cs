@@ -15,8 +15,8 @@ public class SharkHealthBar : MonoBehaviour {
     // Update is called once per frame
     void Update()
     {
-        // This runs every frame, so TimeOver repeats each frame while the bar stays empty.
-        if (Bar.fillAmount <= 0f)
+        // TimeOver is called once: the fail dialogue it shows stays until the scene is loaded again.
+        if (Bar.fillAmount <= 0f && !UIHandlerScript.GameFailDialogue.activeSelf)
         {            
             UIHandlerScript.TimeOver();
         }

@@ -184,7 +184,7 @@ public class GameTests
 		Run("wait 2");
 		Assert.True(Find<UIHandler>().GameFailDialogue.activeSelf);
 		Assert.Equal(0.001f, Time.timeScale);
-		Assert.Contains("Ad asked: game fail screen", log.ToString());
+		Assert.Single(log.ToString().Split(Environment.NewLine), line => line == "Ad asked: game fail screen");
 	}
 
 	[Fact]
@@ -247,14 +247,21 @@ public class GameTests
 	}
 
 	[Fact]
-	public void SecondPreyIsIgnoredWhileOneIsHeld()
+	public void HeldPreyIsTheOneEatenWhileAnotherIsOfferedOrBites()
 	{
 		FishSimulator shark = Play(0, 1);
+		FishAttackAI attacker = Find<FishAttackAI>();
+		shark.transform.position = attacker.transform.position;
 		GameObject held = new GameObject("Held"), second = new GameObject("Second");
 		shark.EatPrey(held);
 		shark.EatPrey(second);
 		Assert.Equal(held, shark.AttackedPrey);
 		Assert.Null(second.transform.parent);
+		WaitFor(() => attacker.isAttacking, 1f);
+		Run("wait 2");
+		Assert.False(held);
+		Assert.True(attacker);
+		Assert.Equal(attacker.gameObject, shark.AttackedPrey);
 	}
 
 	[Fact]

@@ -61,8 +61,8 @@ public class FishAttackAI : MonoBehaviour {
 		if (isFollowingTrack) {
 			// The values are copied, so later movement of this fish does not change the saved
 			// point.
-			BeforeDetrackTransform.transform.position = new Vector3 (this.transform.position.x, this.transform.position.y, this.transform.position.z);
-			BeforeDetrackTransform.transform.rotation = new Quaternion (this.transform.rotation.x, this.transform.rotation.y, this.transform.rotation.z, this.transform.rotation.w);
+			BeforeDetrackTransform.transform.position = this.transform.position;
+			BeforeDetrackTransform.transform.rotation = this.transform.rotation;
 
 			this.transform.parent = null;
 			isFollowingTrack = false;

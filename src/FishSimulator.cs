@@ -127,7 +127,7 @@ public class FishSimulator : MonoBehaviour
 	
 	public void EatPreyFinally (GameObject P)
 	{
-		base.gameObject.SendMessage("DeathCall",P);
+		gameObject.SendMessage("DeathCall",P);
 		Debug.Log ("Eat prey Inside");
 		DisableManualAttack ();
 		// The pending manual attack must not fire ReduceHealth on the prey that is now being
@@ -155,7 +155,7 @@ public class FishSimulator : MonoBehaviour
 		}
 		
 		if (FX != null) {
-			GameObject tempFx = Instantiate (FX) as GameObject;
+			GameObject tempFx = Instantiate (FX);
 			tempFx.transform.parent = MouthJoint.transform;
 			tempFx.transform.localEulerAngles = new Vector3 (0, 90, 0);
 			tempFx.transform.localPosition = new Vector3 (0, 0, 0);

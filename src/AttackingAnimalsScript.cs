@@ -9,10 +9,10 @@ public class AttackingAnimalsScript : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-        if (transform.childCount >= 2 && !IsInvoking("Cal") && !UiHandlerScript.GameCompleteDialogue.activeSelf) { Invoke("Cal",0.01f); }
+        if (transform.childCount >= 2 && !IsInvoking("CompleteIfAttackerEaten") && !UiHandlerScript.GameCompleteDialogue.activeSelf) { Invoke("CompleteIfAttackerEaten",0.01f); }
 	}
 
-    void Cal() {
+    void CompleteIfAttackerEaten() {
         // Rechecked after the delay; GetChild(2), the third child, throws unless count exceeds 2.
         if (transform.childCount > 2 && transform.GetChild(2).name == "Shark_Attacking(Clone)")
         {

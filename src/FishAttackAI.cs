@@ -133,7 +133,7 @@ public class FishAttackAI : MonoBehaviour {
 			
 			// Destroy is deferred to the end of the frame, so this method keeps running after
 			// these calls.
-			Checking();
+			CountAttackedFishKill();
 			
 			Destroy(BeforeDetrackTransform);
 			Destroy(this.gameObject.GetComponent <FishAttackAI>());
@@ -149,7 +149,7 @@ public class FishAttackAI : MonoBehaviour {
 	/// <summary>
 	/// Only AttackedFish kills in levels 2, 5, 8 and 11 are counted.
 	/// </summary>
-	private void Checking() {
+	private void CountAttackedFishKill() {
 		if (LevNO == 2) {
 			if(Name.ToString() == "AttackedFish"){
 				LevHandling.CounterOfHuman_TopWater++;

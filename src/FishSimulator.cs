@@ -376,21 +376,21 @@ public class FishSimulator : MonoBehaviour
 			BoostCurrentValue = BoostMaxValue;
 		}
 		
-		// With CurrentVelocity 5 and BoostCurrentValue 1.5, Sum is 7.5. The animator's Speed gets
+		// With CurrentVelocity 5 and BoostCurrentValue 1.5, Speed is 7.5. The animator's Speed gets
 		// the same value.
-		float Sum = CurrentVelocity * BoostCurrentValue;
+		float Speed = CurrentVelocity * BoostCurrentValue;
 		
 		
 		if (CurrentState == FishState.UnderWater) {
 			// Underwater, gravity and buoyancy are off, so velocity is set directly along the
 			// fish's right axis and no other force moves it.
-			rigid.velocity = transform.right * (Sum);
+			rigid.velocity = transform.right * Speed;
 		}
 		
 		if (CurrentState == FishState.WaterSurface && keyPressedArrowForward) {
 			// At the surface, buoyancy and gravity stay active, so thrust is added as a force
 			// rather than replacing the velocity.
-			rigid.AddForce (transform.right * 100f * Time.deltaTime * Sum);
+			rigid.AddForce (transform.right * 100f * Time.deltaTime * Speed);
 		}
 		
 		
@@ -405,7 +405,7 @@ public class FishSimulator : MonoBehaviour
 		}
 
 
-		AnimationController.SetFloat ("Speed", Sum);
+		AnimationController.SetFloat ("Speed", Speed);
 
 
 
